@@ -1,0 +1,7 @@
+/// <summary>
+/// The state of the on-screen pedals.
+/// </summary>
+public class ControlMobileUI
+{
+	public static bool throttleInputUI, brakeInputUI, ReverseInput;
+}

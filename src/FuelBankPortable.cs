@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FuelBankPortable : MonoBehaviour
+{
+	public bool fuel;
+}
