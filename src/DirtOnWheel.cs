@@ -12,7 +12,6 @@ public class DirtOnWheel : MonoBehaviour
     GameObject[] CarWheels;
     GameObject[] CarWheelsMirror;
 
-    bool disable_dirt;
     int count_axis = 4;
 
 
@@ -79,14 +78,13 @@ public class DirtOnWheel : MonoBehaviour
         {
             for (int a = 0; a < DirtWheels.Length; a++)
             {
-                // A wheel off the mud, or braking, falls to the else branch, which stops every
-                // spray at once, not just this wheel's.
+                // A wheel off the mud, or braking, falls to the else branch, which stops this
+                // wheel's spray alone.
                 if (EnableWheels[a] && !ControlMobileUI.brakeInputUI)
                 {
                     if (ControlMobileUI.throttleInputUI && !ControlMobileUI.ReverseInput)
                     {
                         EnableDirt(true, "", a);
-                        disable_dirt = true;
                         
                         // Forward: pitched 45 degrees and yawed 180 - 35 from the wheel's mirror,
                         // so dirt is thrown backwards at an angle; e.g. mirror yaw 90 gives -55,
@@ -105,15 +103,12 @@ public class DirtOnWheel : MonoBehaviour
                         // mirror yaw 90 gives 55.
                         DirtWheels[a].transform.eulerAngles = new Vector3(-45f, CarWheelsMirror[a].transform.eulerAngles.y - 35, DirtWheels[a].transform.eulerAngles.z);
                         DirtWheels[a].transform.position = new Vector3(CarWheels[a].transform.position.x, CarWheels[a].transform.position.y - CarWheels[a].GetComponent<WheelCollider>().radius, CarWheels[a].transform.position.z);
-                        disable_dirt = true;
                     }                      
                 }
-                else if (disable_dirt)
+                else
                 {
-                    // Cleared first so the stop runs only once until a spray starts again; false
-                    // keeps the contact flags.
-                    disable_dirt = false;
-                    DisableAllDirt(false);
+                    // Emission only: the wheel keeps its mud contact.
+                    DirtWheels[a].GetComponent<ParticleSystem>().enableEmission = false;
                 }
             }
         }

@@ -56,8 +56,8 @@ public class Donate : MonoBehaviour {
         
         end_operation = true;
 
-        // Each base name gets five SKUs: itself, _full, _wheels, _tuning and _track, so 21 cars
-        // register 105 products.
+        // Each base name gets six SKUs: itself, _full, _wheels, _tuning, _track and _beep, so 21
+        // cars register 126 products, with the ad and premium SKUs beside them.
         cars = new String[21];
         cars[0] = "uaz469";
         cars[1] = "niva";
@@ -101,6 +101,8 @@ public class Donate : MonoBehaviour {
         {
             AndroidInAppPurchaseManager.Instance.AddProduct(cars[a] + "_track");
         }
+        for (int a = 0; a < cars.Length; a++) AndroidInAppPurchaseManager.Instance.AddProduct(cars[a] + "_beep");
+        foreach (String sku in new String[] { COINS_ITEM, "none_ads_7day", "premium_7day", "premium_test_7day" }) AndroidInAppPurchaseManager.Instance.AddProduct(sku);
 
        
 
@@ -195,6 +197,7 @@ public class Donate : MonoBehaviour {
                     // the int Range maximum is exclusive.
                     string MosquitoPass = "312ds-" + UnityEngine.Random.Range(0, 999) + "-ffAAsfr4dd-" + UnityEngine.Random.Range(0, 999) + "-43dsav31Vvsdaw-" + UnityEngine.Random.Range(0, 999) + "-e312d3";
                     if (actionCmd == "subscribe") AndroidInAppPurchaseManager.Instance.Subscribe(action, MosquitoPass); else AndroidInAppPurchaseManager.Instance.Purchase(action, MosquitoPass);
+                    break;
                 }
             }
         }       

@@ -170,9 +170,8 @@ public class MenuConnect : MonoBehaviour
 				// создание комнаты
 				case "create":
 				if(Settings.log)Debug.Log("Идёт создание сервера");
-				// isOpen takes the toggle value and isVisible is always true, so a hidden room
-				// still shows in the list but cannot be joined.
-				RoomOptions ro = new RoomOptions() { isOpen = visible, isVisible = true, maxPlayers = System.Byte.Parse(string.Empty+maxPlayersRoom) };
+				// The toggle hides the room from the list; it stays open to a join by name.
+				RoomOptions ro = new RoomOptions() { isOpen = true, isVisible = visible, maxPlayers = System.Byte.Parse(string.Empty+maxPlayersRoom) };
 				PhotonNetwork.CreateRoom(PlayerPrefs.GetString("roomName"), ro, null);
 				break;
 				// подключение в комнату
@@ -329,6 +328,7 @@ public class MenuConnect : MonoBehaviour
 		PlayerPrefs.SetString("connect_info", "map_"+MainMenu.map_id+"_"+GameObject.Find("MAIN").GetComponent<MainMenu>().SecretKeyMp);
 		PhotonNetwork.Disconnect();
 		PhotonNetwork.ConnectUsingSettings(PlayerPrefs.GetString("connect_info"));
+		start_connect = true;
 	}
 	
 	void Update ()

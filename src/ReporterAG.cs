@@ -59,8 +59,7 @@ public class ReporterAG : MonoBehaviour
 			string story = string.Empty;
 			if(stackTrace.Length > 0)
 			story = "\n<b>Описание:</b>"+stackTrace;
-			// logEnd only grows and is never trimmed. CleanText empties only the shown text, and
-			// the next entry shows the full log again.
+			// logEnd grows until CleanText empties it with the shown text.
 			logEnd = logEnd+"\n"+"<b>Тип:</b> "+typeString+"\n"+"<color=#"+colorEnd+"><b>Заголовок: "+logString+"</b></color>"+string.Empty+story;
 		
 			if(type == LogType.Error || type == LogType.Exception)
@@ -162,6 +161,7 @@ public class ReporterAG : MonoBehaviour
 	public void CleanText ()
 	{
 		transform.Find("CanvasReport/Window/ScrollView/Viewport/Content/Text").GetComponent<Text>().text = string.Empty;
+		logEnd = string.Empty;
 	}
 	
 	/*Analytics*/
