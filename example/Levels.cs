@@ -14,7 +14,7 @@ public static class Levels
         Host.RegisterLevel("MainMenu", MainMenuLevel);
         Host.RegisterLevel("Test", () => { Make("Test", null, typeof(Test)); Make("Billing", null, typeof(TestDonateNative1)); });
         // A map's builder serves every map_N.
-        for (int n = 1; n <= 10; n++) Host.RegisterLevel("map_" + n, Map);
+        for (int n = 0; n < 100; n++) Host.RegisterLevel("map_" + n, Map);
     }
 
     static GameObject Make(string name, Transform parent = null, params Type[] types)
