@@ -43,9 +43,9 @@ public static class Commands
                 default: Console.WriteLine(Help); return;
             }
         }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+        catch (Exception e)
         {
-            Console.WriteLine("usage: " + Help);
+            Console.WriteLine("error: " + e.Message + "\nusage: " + Help);
         }
         Frame();
     }

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 public static class Levels
 {
-    public static readonly string[] CamButtons = { "UpBlizko", "1st", "CabineCenter", "LeftWheels", "ShowCabine", "LeftSideCar", "UpDaleko", "FreeCam", "Screenshot" };
+    static readonly string[] CamButtons = { "UpBlizko", "1st", "CabineCenter", "LeftWheels", "ShowCabine", "LeftSideCar", "UpDaleko", "FreeCam", "Screenshot" };
 
     public static void Register()
     {

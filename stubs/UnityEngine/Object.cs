@@ -18,8 +18,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Host.Destroy(obj);
 
-        public static Object Instantiate(Object original) => Host.Clone(original);
-
         public static T Instantiate<T>(T original) where T : Object => (T)Host.Clone(original);
 
         public static void DontDestroyOnLoad(Object target)
@@ -49,8 +47,6 @@ namespace UnityEngine
             Host.objects.Add(this);
             foreach (Type t in types.Where(t => !typeof(Transform).IsAssignableFrom(t))) AddComponent(t);
         }
-
-        public GameObject gameObject => this;
 
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
