@@ -4,12 +4,8 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 port=${SERVER_PORT:-5080}
-dotnet build stubs/Server/Server.csproj -nologo -v q
 dotnet build tests/Tests.csproj -nologo -v q
-dotnet stubs/Server/bin/Debug/net10.0/Server.dll "$port" > "${TMPDIR:-/tmp}/game-server.log" 2>&1 &
-server=$!
-trap 'kill $server' EXIT
-for i in $(seq 100); do (exec 3<>/dev/tcp/127.0.0.1/"$port") 2>/dev/null && break; sleep 0.2; done
+source stubs/Server/start.sh
 out="${TMPDIR:-/tmp}/game-tests.log"
 status=0
 http_proxy=http://127.0.0.1:$port no_proxy= NO_PROXY= dotnet test tests/Tests.csproj --no-build 2>&1 | tee "$out" || status=$?

@@ -53,7 +53,7 @@ public static class PhotonNetwork
 {
     /// <summary>The cloud's rooms, per game version: only clients of the same version meet.</summary>
     static readonly Dictionary<string, List<Room>> cloud = new Dictionary<string, List<Room>>();
-    static int lastPlayerId = 1, remotePlayers;
+    static int lastPlayerId = 1;
     static string version = string.Empty;
     static Action reply;
     static PhotonHandler handler;
@@ -127,7 +127,6 @@ public static class PhotonNetwork
     {
         Room r = Rooms.FirstOrDefault(x => x.name == roomName);
         if (r == null) Rooms.Add(r = new Room { name = roomName, options = new RoomOptions { maxPlayers = 6 } });
-        remotePlayers++;
         r.players.Add(new PhotonPlayer { ID = ++lastPlayerId, name = nick, customProperties = new Hashtable { ["premium"] = premium, ["money"] = money } });
     }
 
@@ -165,7 +164,7 @@ public static class PhotonNetwork
             case ClientState.ConnectingToNameServer: connectionStateDetailed = ClientState.Authenticating; break;
             case ClientState.Authenticating: connectionStateDetailed = ClientState.ConnectingToMasterserver; break;
             case ClientState.ConnectingToMasterserver:
-                if (1 + remotePlayers > maxCcu) { connectionStateDetailed = ClientState.Disconnected; SendToAll("OnPhotonMaxCccuReached"); }
+                if (1 + cloud.Values.Sum(rooms => rooms.Sum(r => r.players.Count(p => p != player))) > maxCcu) { connectionStateDetailed = ClientState.Disconnected; SendToAll("OnPhotonMaxCccuReached"); }
                 else connectionStateDetailed = ClientState.ConnectedToMaster;
                 break;
             case ClientState.ConnectedToMaster: connectionStateDetailed = ClientState.JoinedLobby; break;
@@ -177,7 +176,6 @@ public static class PhotonNetwork
     {
         cloud.Clear();
         lastPlayerId = 1;
-        remotePlayers = 0;
         version = string.Empty;
         reply = null;
         room = null;
