@@ -49,6 +49,7 @@ public class BonusScript : MonoBehaviour {
 					AndroidMessage.Create("" + Lang.mess["attention"] + "!", "" + message);
 				} else {
 					if(jsonBonus ["Bonus"] ["money"] != null) {
+						jsonSettings = new JSONObject( PlayerPrefs.GetString("Settings") );
 						int money = int.Parse(jsonSettings != null ? jsonSettings ["settings"] ["save"] ["money"].ToString().Replace("\"","") : "0"); 
 						int money_bonus = int.Parse(jsonBonus != null ? jsonBonus ["Bonus"] ["money"]  .ToString().Replace("\"","") : "0"); 
 						int money_sum = money + money_bonus;

@@ -78,9 +78,9 @@ public class DirtOnWheel : MonoBehaviour
         {
             for (int a = 0; a < DirtWheels.Length; a++)
             {
-                // A wheel off the mud, or braking, falls to the else branch, which stops this
-                // wheel's spray alone.
-                if (EnableWheels[a] && !ControlMobileUI.brakeInputUI)
+                // A wheel off the mud, braking or without throttle falls to the else branch, which
+                // stops this wheel's spray alone.
+                if (EnableWheels[a] && !ControlMobileUI.brakeInputUI && ControlMobileUI.throttleInputUI)
                 {
                     if (ControlMobileUI.throttleInputUI && !ControlMobileUI.ReverseInput)
                     {

@@ -70,13 +70,14 @@ public class MenuConnect : MonoBehaviour
 			PanelPopUp.SetActive(true); GameObject.Find("PanelPopUp/InfoText").GetComponent<Text>().text = string.Empty+message;
 			
 			// The level load is keyed to the raw state, not the translated message; Joining is the
-			// only state here that hides the popup and starts the scene load.
+			// only state here that hides the popup and starts the scene load, once.
 			if(network_state == "Joining")
 			{
 				PanelPopUp.SetActive(false);
 				// With automaticallySyncScene set in Awake, this load is mirrored to the other
 				// players in the room.
 				PhotonNetwork.LoadLevel (PlayerPrefs.GetString("loadlevel"));
+				start_game = false;
 			}
 		}
 	}

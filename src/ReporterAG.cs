@@ -76,9 +76,9 @@ public class ReporterAG : MonoBehaviour
 	
 	void SendError (string logEnd, string title)
 	{
-		// deltaTime starts at zero on each call, so this is one-tenth of the last frame time, not
-		// a running average. The FPS shown is ten times the real rate.
-		float deltaTime = 0.0f;
+		// deltaTime starts at the last frame time, which the smoothing step keeps, so msec and FPS
+		// are the last frame's.
+		float deltaTime = Time.deltaTime;
 
 		deltaTime += (Time.deltaTime - deltaTime) * 0.1f;
 		float msec = deltaTime * 1000.0f;

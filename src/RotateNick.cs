@@ -57,7 +57,7 @@ public class RotateNick : MonoBehaviour
 	// крутим ник
 	void Update ()
 	{
-		// The label faces the camera every frame, and Camera3D must have been found in Start.
-		gameObject.transform.LookAt(Camera3D.transform);
+		// The label faces the camera every frame; a label Start has queued for destruction has none.
+		if(Camera3D != null) gameObject.transform.LookAt(Camera3D.transform);
 	}
 }

@@ -53,6 +53,8 @@ public class MapTests : GameTest
         Assert.False(Spray(0).enableEmission);
         Run("pedal brake off");
         Assert.True(Spray(0).enableEmission);
+        Run("pedal throttle off");
+        Assert.False(Spray(0).enableEmission);
     }
 
     [Fact]

@@ -14,11 +14,11 @@ public class MenuTests : GameTest
     [Fact]
     public void BonusCodesFromTheServer()
     {
-        Run("load MainMenu", "frame 3");
+        Run("load MainMenu", "frame 3", "click MAIN showRewardedVideo");
         Code("MONEY5000", "[dialog] Information!: \nYou will be credited 5000 money.");
-        Assert.Equal("5000", Save("money"));
+        Assert.Equal("8000", Save("money"));
         Assert.Equal("5000", Save("global_money"));
-        Assert.Equal("5000", TextAt("BalanceText"));
+        Assert.Equal("8000", TextAt("BalanceText"));
         Code("MONEY5000", "[dialog] Attention!: This code has already been used.");
         Code("NOSUCHCODE", "[dialog] Attention!: This code does not exist.");
         Code("OLDCODE", "[dialog] Attention!: This code can no longer be used.");
