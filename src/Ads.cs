@@ -49,16 +49,16 @@ public class Ads : MonoBehaviour, IRewardedVideoAdListener
 	void Update(){
 
 		if(reward){
-			if (Appodeal.isLoaded(128)) {
+			if (Appodeal.isLoaded(Appodeal.REWARDED_VIDEO)) {
 				reward = false;
 				LoadingAward.SetActive(false);
-				Appodeal.show(128);
+				Appodeal.show(Appodeal.REWARDED_VIDEO);
 			}
 		}
 		if(ads_show){
-			if (Appodeal.isLoaded(1)) {
+			if (Appodeal.isLoaded(Appodeal.INTERSTITIAL)) {
 				ads_show = false;
-				Appodeal.show(1);
+				Appodeal.show(Appodeal.INTERSTITIAL);
 			}
 		}
 	}
