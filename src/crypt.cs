@@ -22,8 +22,7 @@ public class crypt : MonoBehaviour
     /// </summary>
     public static string md5_curr(string word)
     {
-        string strwrod = "PelmerenIxralor" + word + "GallavikFab";
-        string strPass = strwrod;
+        string strPass = "PelmerenIxralor" + word + "GallavikFab";
         MD5 md5Gen = new MD5CryptoServiceProvider();
         byte[] hashBytes = Encoding.UTF8.GetBytes(strPass);
         hashBytes = md5Gen.ComputeHash(hashBytes);
@@ -39,8 +38,7 @@ public class crypt : MonoBehaviour
     /// </summary>
     public static string md5_save()
     {
-        string strwrod = "PelmerenGallavik";
-        string strPass = strwrod;
+        string strPass = "PelmerenGallavik";
         MD5 md5Gen = new MD5CryptoServiceProvider();
         byte[] hashBytes = Encoding.UTF8.GetBytes(strPass);
         hashBytes = md5Gen.ComputeHash(hashBytes);
@@ -56,8 +54,7 @@ public class crypt : MonoBehaviour
     /// </summary>
     public static string md5_key_curr(string us, string ps, string tp)
     {
-        string strwrod = "PelmerenGallavik"+us+"web-server"+ps+"Ag-"+tp;
-        string strPass = strwrod;
+        string strPass = "PelmerenGallavik"+us+"web-server"+ps+"Ag-"+tp;
         MD5 md5Gen = new MD5CryptoServiceProvider();
         byte[] hashBytes = Encoding.UTF8.GetBytes(strPass);
         hashBytes = md5Gen.ComputeHash(hashBytes);
