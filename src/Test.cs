@@ -11,8 +11,7 @@ public class Test : MonoBehaviour {
 	
 	void Update () {
 		if (send.isDone) { 
-			string xml = send.text; 
-			JSONObject jsonInfoExt = new JSONObject(""+xml);
+			JSONObject jsonInfoExt = new JSONObject(""+send.text);
 			Debug.Log("blocknews: "+jsonInfoExt["blocknews"]);
 		}
 	}
@@ -26,8 +25,8 @@ public class Test : MonoBehaviour {
 		switch(obj.type){
 		case JSONObject.Type.OBJECT:
 			for(int i = 0; i < obj.list.Count; i++){
-				string key = (string)obj.keys[i];
-				JSONObject j = (JSONObject)obj.list[i];
+				string key = obj.keys[i];
+				JSONObject j = obj.list[i];
 				Debug.Log(key);
 				accessData(j);
 			}
