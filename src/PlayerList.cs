@@ -6,7 +6,7 @@ public class PlayerList : MonoBehaviour
 {
 	public GameObject PlayerListWindow,
 					  PrefabPlayerInfo;
-	GameObject player_info_time;
+	GameObject player_info;
 	bool list_show;
 
 	void Start ()
@@ -36,16 +36,16 @@ public class PlayerList : MonoBehaviour
 			}
 			for(int i = 0; i < PhotonNetwork.playerList.Length; i++)
 			{
-				player_info_time = Instantiate(PrefabPlayerInfo) as GameObject;
-				player_info_time.GetComponent<RectTransform>().SetParent(GameObject.Find("ContentPlayerList").transform);
-				player_info_time.GetComponent<FieldPlayerInfo>().transform.localScale = new Vector3(1, 1, 1);
-				player_info_time.GetComponent<FieldPlayerInfo>().name = "PlayerInfo-"+PhotonNetwork.playerList[i].ID;
-				player_info_time.GetComponent<FieldPlayerInfo>().ID = PhotonNetwork.playerList[i].ID;
-				player_info_time.GetComponent<FieldPlayerInfo>().NickName.text = string.Empty+PhotonNetwork.playerList[i].name;
+				player_info = Instantiate(PrefabPlayerInfo);
+				player_info.GetComponent<RectTransform>().SetParent(GameObject.Find("ContentPlayerList").transform);
+				player_info.GetComponent<FieldPlayerInfo>().transform.localScale = new Vector3(1, 1, 1);
+				player_info.GetComponent<FieldPlayerInfo>().name = "PlayerInfo-"+PhotonNetwork.playerList[i].ID;
+				player_info.GetComponent<FieldPlayerInfo>().ID = PhotonNetwork.playerList[i].ID;
+				player_info.GetComponent<FieldPlayerInfo>().NickName.text = string.Empty+PhotonNetwork.playerList[i].name;
 				// The money property is cast to int directly, so it has to be stored as an int.
-				if(PhotonNetwork.playerList[i].customProperties["money"] != null)player_info_time.GetComponent<FieldPlayerInfo>().Money.text = string.Empty+Lang.mess ["earned"]+": "+(int)PhotonNetwork.playerList[i].customProperties["money"]+" "+Lang.mess ["coin"].ToString().ToLower()+".";
+				if(PhotonNetwork.playerList[i].customProperties["money"] != null)player_info.GetComponent<FieldPlayerInfo>().Money.text = string.Empty+Lang.mess ["earned"]+": "+(int)PhotonNetwork.playerList[i].customProperties["money"]+" "+Lang.mess ["coin"].ToString().ToLower()+".";
 				else
-				player_info_time.GetComponent<FieldPlayerInfo>().Money.text = string.Empty+Lang.mess ["earned"]+": 0 "+Lang.mess ["coin"].ToString().ToLower()+".";
+				player_info.GetComponent<FieldPlayerInfo>().Money.text = string.Empty+Lang.mess ["earned"]+": 0 "+Lang.mess ["coin"].ToString().ToLower()+".";
 			}
 		}
 	}
