@@ -76,11 +76,9 @@ public class ReporterAG : MonoBehaviour
 	
 	void SendError (string logEnd, string title)
 	{
-		// deltaTime starts at the last frame time, which the smoothing step keeps, so msec and FPS
-		// are the last frame's.
+		// msec and FPS are the last frame's.
 		float deltaTime = Time.deltaTime;
 
-		deltaTime += (Time.deltaTime - deltaTime) * 0.1f;
 		float msec = deltaTime * 1000.0f;
 		float fps = 1.0f / deltaTime;
 		
